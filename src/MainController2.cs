@@ -440,6 +440,9 @@ public class MainController2 : MonoBehaviour
 				} else if (hit.collider.tag == "targetCar") {
 					hit.collider.GetComponent<CarController>().hitTarget();
 					return;
+				} else if (hit.collider.tag == "obj") {
+					hit.collider.GetComponent<ObjScript2>().attackFinger();
+					return;
 				}
 			}
 			isDrag = true;

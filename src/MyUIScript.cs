@@ -43,7 +43,7 @@ public class MyUIScript : MonoBehaviour {
     }
 
 	void Awake () {
-		
+		loadSettings();
 	}
 
 	// Use this for initialization
