@@ -189,7 +189,7 @@ namespace UnityEngine
 		internal static bool Send(GameObject g, string method, object value)
 		{
 			bool found = false;
-			foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().ToList()) found |= Call(b, method, value);
+			foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().ToList()) found |= !b.destroyed && Call(b, method, value);
 			return found;
 		}
 
