@@ -18,10 +18,16 @@ namespace UnityEngine
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
-		internal Vector3 min { get { return Mid - Half; } }
-		internal Vector3 max { get { return Mid + Half; } }
-		Vector3 Mid { get { return transform.position + Vector3.Scale(center, transform.lossyScale); } }
-		Vector3 Half { get { Vector3 s = Vector3.Scale(size, transform.lossyScale) / 2; return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)); } }
+		/// <summary>The box's corners in the world.</summary>
+		internal void Bounds(out Vector3 min, out Vector3 max)
+		{
+			Vector3 scale = transform.lossyScale;
+			Vector3 mid = transform.position + Vector3.Scale(center, scale);
+			Vector3 s = Vector3.Scale(size, scale) / 2;
+			Vector3 half = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
+			min = mid - half;
+			max = mid + half;
+		}
 	}
 
 	public enum ForceMode { Force, Impulse }
@@ -69,11 +75,13 @@ namespace UnityEngine
 				rb.transform.position = p;
 			}
 			List<BoxCollider> all = Colliders();
+			Vector3[] min = new Vector3[all.Count], max = new Vector3[all.Count];
+			for (int i = 0; i < all.Count; i++) all[i].Bounds(out min[i], out max[i]);
 			HashSet<(BoxCollider, BoxCollider)> now = new HashSet<(BoxCollider, BoxCollider)>();
 			for (int i = 0; i < all.Count; i++) {
 				for (int j = i + 1; j < all.Count; j++) {
 					BoxCollider a = all[i], b = all[j];
-					if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && Overlap(a, b)) now.Add(a.id < b.id ? (a, b) : (b, a));
+					if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && Overlap(min[i], max[i], min[j], max[j])) now.Add(a.id < b.id ? (a, b) : (b, a));
 				}
 			}
 			foreach ((BoxCollider a, BoxCollider b) in now.Except(touching).ToList()) { Engine.Send(a.gameObject, "OnTriggerEnter", b); Engine.Send(b.gameObject, "OnTriggerEnter", a); }
@@ -81,9 +89,8 @@ namespace UnityEngine
 			touching = now;
 		}
 
-		static bool Overlap(BoxCollider a, BoxCollider b)
+		static bool Overlap(Vector3 amin, Vector3 amax, Vector3 bmin, Vector3 bmax)
 		{
-			Vector3 amin = a.min, amax = a.max, bmin = b.min, bmax = b.max;
 			for (int k = 0; k < 3; k++) if (amax[k] < bmin[k] || bmax[k] < amin[k]) return false;
 			return true;
 		}
@@ -93,7 +100,8 @@ namespace UnityEngine
 		{
 			hitInfo = new RaycastHit { distance = float.MaxValue };
 			foreach (BoxCollider c in Colliders()) {
-				Vector3 min = c.min, max = c.max;
+				Vector3 min, max;
+				c.Bounds(out min, out max);
 				float near = 0, far = float.MaxValue;
 				for (int k = 0; k < 3 && near <= far; k++) {
 					if (Math.Abs(direction[k]) < 1e-6f) {
