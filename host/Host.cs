@@ -46,6 +46,7 @@ public static class Host
 		if (w.Length == 0) return true;
 		string rest = string.Join(" ", w.Skip(1));
 		int frames = 1;
+		Engine.Starts();
 		switch (w[0]) {
 			case "quit": return false;
 			case "wait": frames = Math.Max(1, (int)Math.Round(Num(w[1]) * 60)); break;

@@ -90,7 +90,7 @@ public class StartTests
 		Game game = new Game();
 		PlayerPrefs.SetInt(Define.prefKeyHowManyGames, 5);
 		PlayerPrefs.SetString(Define.prefKeyLastInterstitialDate, DateTime.UtcNow.AddSeconds(-70).ToString(Define.dateFormat));
-		Assert.Contains("interstitial requested", game.Do("load Loading"));
+		Assert.Contains("interstitial requested", game.Do("wait 0"));
 		Assert.DoesNotContain("scene Title", game.Do(answer == "wait 7.9" ? answer : "wait 1"));
 		Assert.Contains("scene Title", game.Do(answer == "wait 7.9" ? "wait 0.2" : answer));
 	}

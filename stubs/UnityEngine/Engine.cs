@@ -49,12 +49,10 @@ namespace UnityEngine
 			foreach (GameObject g in built) Wake(g, false);
 		}
 
-		/// <summary>One frame: Start, Update, the Invokes and coroutines due, physics, LateUpdate, destroys.</summary>
+		/// <summary>One frame: Start, Update, the Invokes and coroutines due, physics, LateUpdate, destroys; then the next frame's time.</summary>
 		public static void Frame()
 		{
-			Time.time += Time.deltaTime;
-			List<MonoBehaviour> live = objects.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(Alive).ToList();
-			foreach (MonoBehaviour b in live) if (!b.started && Alive(b)) { b.started = true; Call(b, "Start", null); }
+			List<MonoBehaviour> live = Starts();
 			foreach (MonoBehaviour b in live) if (b.started && Alive(b)) Call(b, "Update", null);
 			foreach (Job job in jobs.ToList()) if (job.at <= Time.time + 1e-4f && !job.Run()) jobs.Remove(job);
 			Physics.Step();
@@ -69,6 +67,15 @@ namespace UnityEngine
 				levelToLoad = null;
 				Load(scene);
 			}
+			Time.time += Time.deltaTime;
+		}
+
+		/// <summary>Start of the behaviours that haven't had it, as at a frame's beginning, before any input; the live ones.</summary>
+		public static List<MonoBehaviour> Starts()
+		{
+			List<MonoBehaviour> live = objects.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(Alive).ToList();
+			foreach (MonoBehaviour b in live) if (!b.started && Alive(b)) { b.started = true; Call(b, "Start", null); }
+			return live;
 		}
 
 		static bool Alive(MonoBehaviour b) { return !b.destroyed && b.enabled && b.awoken && b.gameObject.inScene && b.gameObject.activeInHierarchy; }
