@@ -70,6 +70,8 @@ public class CarController : MonoBehaviour
 				autoIdx = (autoIdx + 1) % streetLength;
 			} else {
 				streetPos += d.normalized * step;
+				// Kept as the direction the car drives on when the player takes it over.
+				carV = d.normalized;
 				transform.rotation = Quaternion.LookRotation(d);
 			}
 			transform.position = new Vector3(stagePos.x + streetPos.x, transform.position.y, stagePos.z + streetPos.z);

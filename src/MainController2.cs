@@ -240,6 +240,8 @@ public class MainController2 : MonoBehaviour
 	/// </summary>
 	private void _changeCar() {
 		float speed = carController.speed;
+		// After a crossing the previous car is in another stage's list, not in imaCars.
+		CarController prevCar = carController;
 
 		targetCarType ++;
 		// Wraps around after the last of the carNames.Length types.
@@ -262,22 +264,10 @@ public class MainController2 : MonoBehaviour
 				targetCar.GetComponent<Rigidbody>().mass = 100f;
 				displayCarRenderer(targetCar, true);
 			} else {
-				imaCars[i].mode = 2;
-				// The released car takes its route index from the diagonal stage's car of the same
-				// type, so it joins traffic in step with that copy.
-				imaCars[i].autoIdx = nanameCars[i].autoIdx;
-				imaCars[i].gameObject.layer = 9;
-				imaCars[i].tag = "car";
-				imaCars[i].GetComponent<Collider>().isTrigger = false;
-				imaCars[i].GetComponent<Rigidbody>().isKinematic = false;
-				imaCars[i].GetComponent<Rigidbody>().mass = 100f;
-				if (isShowOtherCar) {
-					displayCarRenderer(imaCars[i].gameObject, true);
-				} else {
-					displayCarRenderer(imaCars[i].gameObject, false);
-				}
+				releaseCar(imaCars[i], i);
 			}
 		}
+		releaseCar(prevCar, prevCar.carType);
 		mySound.stopSE();
 		setChangeSERun ();
 		setChangeSERun ();
@@ -292,6 +282,26 @@ public class MainController2 : MonoBehaviour
 		}
 		// Makes the next setStagePosAndRef re-place all four stages around the new car.
 		isNeedInit = true;
+	}
+
+	/// <summary>
+	/// The car goes back to traffic as an ordinary car.
+	/// </summary>
+	private void releaseCar(CarController car, int i) {
+		car.mode = 2;
+		// The released car takes its route index from the diagonal stage's car of the same
+		// type, so it joins traffic in step with that copy.
+		car.autoIdx = nanameCars[i].autoIdx;
+		car.gameObject.layer = 9;
+		car.tag = "car";
+		car.GetComponent<Collider>().isTrigger = false;
+		car.GetComponent<Rigidbody>().isKinematic = false;
+		car.GetComponent<Rigidbody>().mass = 100f;
+		if (isShowOtherCar) {
+			displayCarRenderer(car.gameObject, true);
+		} else {
+			displayCarRenderer(car.gameObject, false);
+		}
 	}
 
 	private void setChangeSERun() {

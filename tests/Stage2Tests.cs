@@ -63,7 +63,20 @@ public class Stage2Tests
 		Assert.Contains("play se_car_run2", printed);
 		Assert.Equal(2, first.mode);
 		Assert.Equal("car", first.tag);
-		game.Do("wait 8");
+		Vector3 pos = Main.targetCar.transform.position;
+		game.Do("wait 1");
+		Assert.InRange((Main.targetCar.transform.position - pos).magnitude, 14, 15.01f);
+
+		// After a crossing into another stage the previous car is no longer in imaCars.
+		CarController second = Main.carController;
+		game.Do("click bt_speedup", "click bt_speedup", "click bt_speedup", Game.SteerTap(new Vector3(1, 0, 0)), "wait 3");
+		Assert.DoesNotContain(second, Main.imaCars);
+		game.Do("click bt_change", "wait 0.1");
+		Assert.Same(Main.carController, Assert.Single(Main.imaCars.Concat(Main.yokoCars).Concat(Main.tateCars).Concat(Main.nanameCars), c => c.mode == 1));
+		Assert.Equal(2, second.mode);
+		Assert.Equal("car", second.tag);
+		Assert.False(second.GetComponent<Collider>().isTrigger);
+		game.Do("wait 20");
 		TownCarsOnTheirStreets();
 
 		game.Do("click bt_other_car");
