@@ -79,6 +79,9 @@ public class MenuTests
 			game = new Game("en", true);
 			game.Do("wait 1.1");
 		}
+		game.Do("click bt_start1", "wait 0.1", "click bt_menu", "click bt_touch");
+		Assert.Equal(0, PlayerPrefs.GetInt(MyUIScript.prefKeyBGM, 1));
+		Assert.Equal(1, PlayerPrefs.GetInt(MyUIScript.prefKeySE, 0));
 	}
 
 	[Fact]
