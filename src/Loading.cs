@@ -29,7 +29,7 @@ public class Loading : MonoBehaviour {
 		int howManyGames = PlayerPrefs.GetInt( Define.prefKeyHowManyGames, 0 );
 		// Ads start only from the third counted game onward; MainController.Awake increments this
 		// count.
-		if(howManyGames >= 3){
+		if(howManyGames >= Define.dispAdCount){
 			string lastInterstitialDate = 
 				PlayerPrefs.GetString( Define.prefKeyLastInterstitialDate, string.Empty );
 			Debug.Log("lastInterstitialDate:"+lastInterstitialDate);

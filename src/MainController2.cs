@@ -78,9 +78,9 @@ public class MainController2 : MonoBehaviour
 		mySound = GameObject.Find("MySound").GetComponent<MySound>();
 
 		// ゲーム回数を増やしておく
-		int howManyGames = PlayerPrefs.GetInt("prefKeyHowManyGames", 0);
+		int howManyGames = PlayerPrefs.GetInt(Define.prefKeyHowManyGames, 0);
 		howManyGames ++;
-		PlayerPrefs.SetInt ("prefKeyHowManyGames", howManyGames);
+		PlayerPrefs.SetInt (Define.prefKeyHowManyGames, howManyGames);
 		PlayerPrefs.Save();
 	}
 

@@ -20,7 +20,7 @@ public class PleaseListener : MonoBehaviour
 	public void PleaseNow()
 	{
 		MyDebug.Log( "PleaseNow" );
-		PlayerPrefs.SetInt( "prefKeyPleaseNever", 1 );
+		PlayerPrefs.SetInt( Define.prefKeyPleaseNever, 1 );
 		PlayerPrefs.Save();
 	}
 
@@ -38,7 +38,7 @@ public class PleaseListener : MonoBehaviour
 	public void PleaseNever()
 	{
 		MyDebug.Log( "PleaseNever" );
-		PlayerPrefs.SetInt( "prefKeyPleaseNever", 1 );
+		PlayerPrefs.SetInt( Define.prefKeyPleaseNever, 1 );
 		PlayerPrefs.Save();
 	}
 }

@@ -41,28 +41,28 @@ public class TitleController : MonoBehaviour
 
 		// Rating request: the first time at a count of exactly 2, then at most once per interval
 		// from MyUtility.getPleaseRateInterval, in minutes, until a flag is stored.
-		if( PlayerPrefs.GetInt( "prefKeyPleaseNever", 0 ) == 0 )
+		if( PlayerPrefs.GetInt( Define.prefKeyPleaseNever, 0 ) == 0 )
 		{
-			int playCount = PlayerPrefs.GetInt( "prefKeyHowManyGames", 0 );
-			if( playCount == 2 )
+			int playCount = PlayerPrefs.GetInt( Define.prefKeyHowManyGames, 0 );
+			if( playCount == Define.dispRatingCount )
 			{
 				// The time is stored before the dialog opens, so the interval counts from when the
 				// request is shown.
-				PlayerPrefs.SetString( "prefKeyLastPleaseDate", System.DateTime.UtcNow.ToString( Define.dateFormat ) );
+				PlayerPrefs.SetString( Define.prefKeyLastPleaseDate, System.DateTime.UtcNow.ToString( Define.dateFormat ) );
 				PlayerPrefs.Save();
 				MyDebug.Log( "KickPleaseDialog" );
 				MyUtility.KickPleaseDialog();
 			}
-			else if( playCount > 2 )
+			else if( playCount > Define.dispRatingCount )
 			{
-				string lastPleaseDate = PlayerPrefs.GetString( "prefKeyLastPleaseDate", null );
+				string lastPleaseDate = PlayerPrefs.GetString( Define.prefKeyLastPleaseDate, null );
 				System.DateTime lastDate;
 				// If parsing fails, lastDate stays DateTime.MinValue, so the elapsed time is huge
 				// and the dialog is shown.
 				System.DateTime.TryParseExact( lastPleaseDate, Define.dateFormat, null, System.Globalization.DateTimeStyles.None, out lastDate );
 				if( lastPleaseDate == null || ( System.DateTime.UtcNow - lastDate ).TotalMinutes >= MyUtility.getPleaseRateInterval() )
 				{
-					PlayerPrefs.SetString( "prefKeyLastPleaseDate", System.DateTime.UtcNow.ToString( Define.dateFormat ) );
+					PlayerPrefs.SetString( Define.prefKeyLastPleaseDate, System.DateTime.UtcNow.ToString( Define.dateFormat ) );
 					PlayerPrefs.Save();
 					MyDebug.Log( "KickPleaseDialog" );
 					MyUtility.KickPleaseDialog();
