@@ -38,8 +38,8 @@ public class Loading : MonoBehaviour {
 				callAd();
 				return;
 			}
-			System.DateTime currentTime;
-			// The parse result is not checked; an unparsable string leaves currentTime at
+			System.DateTime lastDate;
+			// The parse result is not checked; an unparsable string leaves lastDate at
 			// DateTime.MinValue, which makes the interval huge and triggers an ad plus a counter
 			// reset.
 			System.DateTime.TryParseExact(
@@ -47,12 +47,12 @@ public class Loading : MonoBehaviour {
 				Define.dateFormat, 
 				null,
 				System.Globalization.DateTimeStyles.None, 
-				out currentTime
+				out lastDate
 			);
 
 			// Both times are UTC, so local clock zone changes do not shift the interval.
 			double dispIntervalSec = 
-				System.DateTime.UtcNow.Subtract(currentTime).TotalSeconds;
+				System.DateTime.UtcNow.Subtract(lastDate).TotalSeconds;
 			if(dispIntervalSec >= Define.dispAdInterval){
 				if(dispIntervalSec >= Define.howManyCallAdmobInterstitialResetSec){
 					Define.howManyCallAdmobInterstitial = 0;

@@ -49,10 +49,10 @@ public class MainController : MonoBehaviour {
 		// The sound object is created once and found by name afterward, so the name must stay
 		// "MySound".
 		if(GameObject.Find("MySound") == null){
-			GameObject game = Instantiate(Resources.Load("MySound"), 
+			GameObject mySoundObj = Instantiate(Resources.Load("MySound"), 
 			                              new Vector3(0, 0, 0), 
 			                              Quaternion.identity) as GameObject;
-			game.name = "MySound";
+			mySoundObj.name = "MySound";
 		}
 		mySound = GameObject.Find("MySound").GetComponent<MySound>();
 
@@ -77,16 +77,16 @@ public class MainController : MonoBehaviour {
 		}
 
 		float arrowPosY = 50f;
-		int a = GameObject.Find("MyUI").GetComponent<UIRoot>().manualHeight;
+		int manualHeight = GameObject.Find("MyUI").GetComponent<UIRoot>().manualHeight;
 		if(MyUtility.IsTablet())
 		{
 			// Converts a pixel offset into UI units: with manualHeight 640, screen 1280 tall and
 			// scale 1, 50 becomes 25.
-			arrowPosY = 110f * MyUtility.ScreenScale() * a / Screen.height;
+			arrowPosY = 110f * MyUtility.ScreenScale() * manualHeight / Screen.height;
 		}
 		else
 		{
-			arrowPosY = 50f * MyUtility.ScreenScale() * a / Screen.height;
+			arrowPosY = 50f * MyUtility.ScreenScale() * manualHeight / Screen.height;
 		}
 		myUIScript.layoutChange((int)arrowPosY);
 

@@ -72,8 +72,8 @@ public class MainController2 : MonoBehaviour
 		Application.targetFrameRate = 60;
 		// MySoundオブジェクトがない場合Prefabからインスタンスを生成する
 		if (GameObject.Find("MySound") == null) {
-			GameObject tObj = Instantiate(Resources.Load("MySound"), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
-			tObj.name = "MySound";
+			GameObject mySoundObj = Instantiate(Resources.Load("MySound"), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+			mySoundObj.name = "MySound";
 		}
 		mySound = GameObject.Find("MySound").GetComponent<MySound>();
 
@@ -100,17 +100,17 @@ public class MainController2 : MonoBehaviour
             myUIScript.setUIMain(0.7f);
         }
 		// タッチかどうか
-		float scale1 = 50f;
+		float arrowPosY = 50f;
 		// Converts a screen-pixel size into NGUI virtual units. For example, with a manualHeight
 		// of 640, a screen height of 1280 and a ScreenScale of 1, a phone gets 50 * 640 / 1280 =
 		// 25.
 		int manualHeight = GameObject.Find ("MyUI").GetComponent<UIRoot> ().manualHeight;
 		if (MyUtility.IsTablet ()) {
-			scale1 = (110.0f * MyUtility.ScreenScale()) * manualHeight / Screen.height;
+			arrowPosY = (110.0f * MyUtility.ScreenScale()) * manualHeight / Screen.height;
 		} else {
-			scale1 = ( 50.0f * MyUtility.ScreenScale()) * manualHeight / Screen.height;
+			arrowPosY = ( 50.0f * MyUtility.ScreenScale()) * manualHeight / Screen.height;
 		}
-		myUIScript.layoutChange ((int)scale1);
+		myUIScript.layoutChange ((int)arrowPosY);
 		touchModeFlag = myUIScript.touchModeFlag;
 
 		// Camera offset from the target car. LateUpdate eases the camera toward car + offset.

@@ -77,7 +77,7 @@ public class MyUIScript : MonoBehaviour {
 	}
 
     public void setUIMain(float scale) {
-        MyDebug.Log("hogehoge");
+        MyDebug.Log("setUIMain");
         // Z stays 1, so only the width and height of the main UI are scaled.
         this.UI_MAIN.transform.localScale = new Vector3(scale, scale, 1);
     }

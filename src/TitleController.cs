@@ -14,8 +14,8 @@ public class TitleController : MonoBehaviour
 		Application.targetFrameRate = 60;
 		if( GameObject.Find( "MySound" ) == null )
 		{
-			GameObject mySoundPrefab = Instantiate( Resources.Load( "MySound" ), new Vector3( 0, 0, 0 ), Quaternion.identity ) as GameObject;
-			mySoundPrefab.name = "MySound";
+			GameObject mySoundObj = Instantiate( Resources.Load( "MySound" ), new Vector3( 0, 0, 0 ), Quaternion.identity ) as GameObject;
+			mySoundObj.name = "MySound";
 		}
 		
 		mySound = GameObject.Find( "MySound" ).GetComponent<MySound>();
