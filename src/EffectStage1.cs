@@ -29,9 +29,9 @@ public class EffectStage1 : MonoBehaviour {
 		}
 		for(int i=0; i<num; i++){
 			// Spawns at height 100 within plus or minus 100 on x and z, with a random yaw.
-			GameObject e = Instantiate(Resources.Load(effectName), 
+			Instantiate(Resources.Load(effectName), 
 			     new Vector3(Random.Range(-100f, 100f), 100, Random.Range(-100f, 100f)), 
-			     Quaternion.Euler(0, Random.Range(0, 360), 0)) as GameObject;
+			     Quaternion.Euler(0, Random.Range(0, 360), 0));
 		}
 			
 	}

@@ -270,7 +270,6 @@ public class MainController2 : MonoBehaviour
 		releaseCar(prevCar, prevCar.carType);
 		mySound.stopSE();
 		setChangeSERun ();
-		setChangeSERun ();
 		setSERunSound (speed);
 		// These indices match carNames: 4 is hashigo, 6 is kyukyu and 8 is pato.
 		if (targetCarType == 4) {	// 消防車
@@ -464,8 +463,8 @@ public class MainController2 : MonoBehaviour
 				// the car turns toward the tap, measured from the screen centre. Steering is
 				// ignored while the car is against a wall.
 				if (movePos.magnitude <= 10.0f && !carController.crashWall) {
-					Vector3 tempV = new Vector3 (Input.mousePosition.x, 0f, Input.mousePosition.y) - new Vector3 (Screen.width * 0.5f, 0f, Screen.height * 0.5f);
-					targetCarV = tempV.normalized;
+					Vector3 mPos = new Vector3 (Input.mousePosition.x, 0f, Input.mousePosition.y) - new Vector3 (Screen.width * 0.5f, 0f, Screen.height * 0.5f);
+					targetCarV = mPos.normalized;
 					carController.carV = targetCarV;
 				}
 				movePos = Vector2.zero;
@@ -480,8 +479,8 @@ public class MainController2 : MonoBehaviour
 		// In touch mode, holding a finger down steers the car toward the finger, measured from the
 		// screen centre, every frame.
 		if (isDrag && !carController.crashWall) {
-			Vector3 tempV = new Vector3 (Input.mousePosition.x, 0f, Input.mousePosition.y) - new Vector3 (Screen.width * 0.5f, 0f, Screen.height * 0.5f);
-			targetCarV = tempV.normalized;
+			Vector3 mPos = new Vector3 (Input.mousePosition.x, 0f, Input.mousePosition.y) - new Vector3 (Screen.width * 0.5f, 0f, Screen.height * 0.5f);
+			targetCarV = mPos.normalized;
 			carController.carV = targetCarV;
 			myUIScript.startSpeed();
 		}
@@ -537,34 +536,29 @@ public class MainController2 : MonoBehaviour
 		carZ = targetCar.transform.position.z * ratio;
 		centerX = (int)Mathf.Floor (carX + 0.5f);
 		centerZ = (int)Mathf.Floor (carZ + 0.5f);
-		aboveX = carX - centerX > 0 ? true : false;
-		aboveZ = carZ - centerZ > 0 ? true : false;
+		aboveX = carX - centerX > 0;
+		aboveZ = carZ - centerZ > 0;
 
-		aboveXL = carX - centerX > 0.1f ? true : false;
-		aboveZL = carZ - centerZ > 0.1f ? true : false;
+		aboveXL = carX - centerX > 0.1f;
+		aboveZL = carZ - centerZ > 0.1f;
 		// The ±0.1 thresholds give hysteresis: the neighbour stages move only once the car is
 		// clearly past the middle of the stage in either direction.
-		aboveXS = carX - centerX > -0.1f ? true : false;
-		aboveZS = carZ - centerZ > -0.1f ? true : false;
+		aboveXS = carX - centerX > -0.1f;
+		aboveZS = carZ - centerZ > -0.1f;
 		
 		GameObject tObj;
 		List<CarController> tCars;
-		Vector3 tempV;
 		int refX = aboveX ? centerX + 1 : centerX - 1;
 		int refZ = aboveZ ? centerZ + 1 : centerZ - 1; 
 		
 		if (isNeedInit) {
-			tempV = new Vector3(centerX / ratio, 0f, centerZ / ratio);
-			stageIma.transform.position = tempV;
+			stageIma.transform.position = new Vector3(centerX / ratio, 0f, centerZ / ratio);
 			
-			tempV = new Vector3(centerX / ratio, 0f, refZ / ratio);
-			stageTate.transform.position = tempV;
+			stageTate.transform.position = new Vector3(centerX / ratio, 0f, refZ / ratio);
 			
-			tempV = new Vector3(refX / ratio, 0f, centerZ / ratio);
-			stageYoko.transform.position = tempV;
+			stageYoko.transform.position = new Vector3(refX / ratio, 0f, centerZ / ratio);
 			
-			tempV = new Vector3(refX / ratio, 0f, refZ / ratio);
-			stageNaname.transform.position = tempV;
+			stageNaname.transform.position = new Vector3(refX / ratio, 0f, refZ / ratio);
 		} else if (prevCenterX != centerX) {
 			
 			tObj = stageIma;
@@ -603,18 +597,14 @@ public class MainController2 : MonoBehaviour
 			// The car has crossed the middle line of its stage, so the x-side neighbours are moved
 			// to the side it now faces.
 			if (!prevAboveXL && aboveXL || (prevAboveXS && !aboveXS)) {
-				tempV = new Vector3(refX / ratio, 0f, centerZ / ratio);
-				stageYoko.transform.position = tempV;
+				stageYoko.transform.position = new Vector3(refX / ratio, 0f, centerZ / ratio);
 				
-				tempV = new Vector3(refX / ratio, 0f, refZ / ratio);
-				stageNaname.transform.position = tempV;
+				stageNaname.transform.position = new Vector3(refX / ratio, 0f, refZ / ratio);
 			}
 			if (!prevAboveZL && aboveZL || (prevAboveZS && !aboveZS)) {
-				tempV = new Vector3(centerX / ratio, 0f, refZ / ratio);
-				stageTate.transform.position = tempV;
+				stageTate.transform.position = new Vector3(centerX / ratio, 0f, refZ / ratio);
 				
-				tempV = new Vector3(refX / ratio, 0f, refZ / ratio);
-				stageNaname.transform.position = tempV;
+				stageNaname.transform.position = new Vector3(refX / ratio, 0f, refZ / ratio);
 			}
 		}
 		// The names are reset every frame because the swaps above change which object plays which

@@ -63,10 +63,8 @@ public class MySound : MonoBehaviour
 		seRunSource = gameObject.AddComponent<AudioSource> ();
 
 		// 音のオンオフ情報を読み込む
-		int tTempInt = PlayerPrefs.GetInt (prefKeyBGM, 1);
-		bgmPlay = tTempInt > 0 ? true : false;
-		tTempInt = PlayerPrefs.GetInt (prefKeySE, 1);
-		sePlay = tTempInt > 0 ? true : false;
+		bgmPlay = PlayerPrefs.GetInt (prefKeyBGM, 1) > 0;
+		sePlay = PlayerPrefs.GetInt (prefKeySE, 1) > 0;
 	}
 
 	/***** BGM *****/

@@ -261,9 +261,9 @@ public class MyUIScript : MonoBehaviour {
 
     private void loadSettings()
     {
-        this.musicFlag = PlayerPrefs.GetInt(prefKeyBGM, 1) == 1 ? true : false;
-        this.seFlag = PlayerPrefs.GetInt(prefKeySE, 1) == 1 ? true : false;
-        this.touchModeFlag = PlayerPrefs.GetInt(prefKeyTouch, 0) == 1 ? true : false;
+        this.musicFlag = PlayerPrefs.GetInt(prefKeyBGM, 1) == 1;
+        this.seFlag = PlayerPrefs.GetInt(prefKeySE, 1) == 1;
+        this.touchModeFlag = PlayerPrefs.GetInt(prefKeyTouch, 0) == 1;
     }
 
     /// <summary>

@@ -84,8 +84,7 @@ public class ObjScript : MonoBehaviour
 			// For objects not set in the stage, a scene object named "Effect" must exist with
 			// EffectStage1 attached.
 			if (!StageSet) {
-				GameObject effect = GameObject.Find("Effect").gameObject;
-				effect.GetComponent<EffectStage1>().effectAttach (1);
+				GameObject.Find("Effect").GetComponent<EffectStage1>().effectAttach (1);
 			}
         }
 	}

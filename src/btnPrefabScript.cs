@@ -43,8 +43,7 @@ public class btnPrefabScript : MonoBehaviour
 			{
 				btnPosNumber = 0;
 			}
-			string effectStr = effectArr[btnPosNumber];
-			effect = Instantiate( Resources.Load( effectStr ) ) as GameObject;
+			effect = Instantiate( Resources.Load( effectArr[btnPosNumber] ) ) as GameObject;
 			// Parented to the switch, so the effect sits 3 units above it and points up.
 			effect.transform.parent = this.transform;
 			effect.transform.localPosition = new Vector3( 0, 3, 0 );
