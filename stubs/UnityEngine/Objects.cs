@@ -228,9 +228,3 @@ namespace UnityEngine
 		public AddComponentMenu(string menuName) { }
 	}
 }
-
-namespace UnityEngine.SocialPlatforms
-{
-	/// <summary>MySound imports this namespace; nothing of it is used.</summary>
-	public interface ILocalUser { }
-}
