@@ -264,10 +264,10 @@ public class MainController2 : MonoBehaviour
 				targetCar.GetComponent<Rigidbody>().mass = 100f;
 				displayCarRenderer(targetCar, true);
 			} else {
-				releaseCar(imaCars[i], i);
+				releaseCar(imaCars[i]);
 			}
 		}
-		releaseCar(prevCar, prevCar.carType);
+		releaseCar(prevCar);
 		mySound.stopSE();
 		setChangeSERun ();
 		setSERunSound (speed);
@@ -286,21 +286,17 @@ public class MainController2 : MonoBehaviour
 	/// <summary>
 	/// The car goes back to traffic as an ordinary car.
 	/// </summary>
-	private void releaseCar(CarController car, int i) {
+	private void releaseCar(CarController car) {
 		car.mode = 2;
 		// The released car takes its route index from the diagonal stage's car of the same
 		// type, so it joins traffic in step with that copy.
-		car.autoIdx = nanameCars[i].autoIdx;
+		car.autoIdx = nanameCars[car.carType].autoIdx;
 		car.gameObject.layer = 9;
 		car.tag = "car";
 		car.GetComponent<Collider>().isTrigger = false;
 		car.GetComponent<Rigidbody>().isKinematic = false;
 		car.GetComponent<Rigidbody>().mass = 100f;
-		if (isShowOtherCar) {
-			displayCarRenderer(car.gameObject, true);
-		} else {
-			displayCarRenderer(car.gameObject, false);
-		}
+		displayCarRenderer(car.gameObject, isShowOtherCar);
 	}
 
 	private void setChangeSERun() {
